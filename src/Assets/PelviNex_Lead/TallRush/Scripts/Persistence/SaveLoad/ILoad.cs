@@ -1,0 +1,9 @@
+using System.Runtime.Serialization.Formatters.Binary;
+
+namespace Ese.Persistence.SaveLoad
+{
+    public interface ILoad
+    {
+        AbstractSaveData Load(string key, BinaryFormatter binaryFormatter);
+    }
+}
