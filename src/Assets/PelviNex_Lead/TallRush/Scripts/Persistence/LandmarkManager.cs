@@ -113,6 +113,12 @@ public class LandmarkManager : MonoBehaviour
         Persistence.LoadDelegate callback = LoadCallback;
         StartCoroutine(Persistence.Load(this, callback, filePath));
     }
+    // Save the KeyValues to the file, so the next Start loads them.
+    public void Save()
+    {
+        DebugLog("LandmarkManager calling Save at filepath: " + SaveFilePath);
+        Persistence.Save(new SaveData(KeyValues), SaveFilePath);
+    }
     // It compares the loaded abstractsave file and my own
     // if it has same KeyValues and the length is same with it was created, then it
     // assignes the value it loaded.
