@@ -69,14 +69,9 @@ namespace Tests
             return new[] { new KeyValueBundle("Tower", 0), new KeyValueBundle("Bridge", 0) };
         }
 
-        private static string[] Values(AbstractSaveData saveData)
+        private static string[] Values(KeyValueBundle[] keyValues)
         {
-            return saveData.KeyValues.Select(element => element.Key + "=" + element.Value).ToArray();
-        }
-
-        private static string[] Values(LandmarkManager manager)
-        {
-            return Values(new SaveData(manager.KeyValues));
+            return keyValues.Select(element => element.Key + "=" + element.Value).ToArray();
         }
 
         private static BinaryFormatter Formatter()
@@ -88,12 +83,12 @@ namespace Tests
         public void SavedLandmarksLoadAtTheNextStart()
         {
             LandmarkManager manager = Start(TowerAndBridge());
-            Assert.Equal(new[] { "Tower=0", "Bridge=0" }, Values(manager));
+            Assert.Equal(new[] { "Tower=0", "Bridge=0" }, Values(manager.KeyValues));
 
             Assert.True(manager.ChangeValue(new Landmark("Tower", 3)));
             manager.Save();
 
-            Assert.Equal(new[] { "Tower=3", "Bridge=0" }, Values(Start(TowerAndBridge())));
+            Assert.Equal(new[] { "Tower=3", "Bridge=0" }, Values(Start(TowerAndBridge()).KeyValues));
         }
 
         [Fact]
@@ -113,8 +108,8 @@ namespace Tests
         {
             Start(new KeyValueBundle("Tower", 3)).Save();
 
-            Assert.Equal(new[] { "Tower=0", "Bridge=0" }, Values(Start(TowerAndBridge())));
-            Assert.Equal(new[] { "Tower=3" }, Values(Start()));
+            Assert.Equal(new[] { "Tower=0", "Bridge=0" }, Values(Start(TowerAndBridge()).KeyValues));
+            Assert.Equal(new[] { "Tower=3" }, Values(Start().KeyValues));
         }
 
         [Fact]
@@ -124,7 +119,7 @@ namespace Tests
 
             Persistence.DeleteSave(SavePath);
 
-            Assert.Equal(new[] { "Tower=0", "Bridge=0" }, Values(Start(TowerAndBridge())));
+            Assert.Equal(new[] { "Tower=0", "Bridge=0" }, Values(Start(TowerAndBridge()).KeyValues));
             var platform = new Standalone();
             Assert.False(platform.Delete(SavePath));
             Assert.True(platform.Save(SavePath, new SaveData(TowerAndBridge())));
@@ -137,7 +132,7 @@ namespace Tests
             var platform = new WebPlayer();
 
             Assert.True(platform.Save(SavePath, new SaveData(new[] { new KeyValueBundle("Tower", 3) })));
-            Assert.Equal(new[] { "Tower=3" }, Values(platform.Load(SavePath, Formatter())));
+            Assert.Equal(new[] { "Tower=3" }, Values(platform.Load(SavePath, Formatter()).KeyValues));
             Assert.True(platform.Delete(SavePath));
 
             Assert.Null(platform.Load(SavePath, Formatter()));
