@@ -110,8 +110,7 @@ public class LandmarkManager : MonoBehaviour
     private void Load(string filePath)
     {
         DebugLog("LandmarkManager calling Load at filepath: " + filePath);
-        Persistence.LoadDelegate callback = LoadCallback;
-        StartCoroutine(Persistence.Load(this, callback, filePath));
+        StartCoroutine(Persistence.Load(this, LoadCallback, filePath));
     }
     // Save the KeyValues to the file, so the next Start loads them.
     public void Save()
